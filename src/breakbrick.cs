@@ -1,0 +1,42 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class breakbrick : MonoBehaviour {
+	public GameObject brick;
+	public bool breaking;
+
+	/// <summary>
+	/// The first collision with a body that has a Rigidbody starts the shake. Later hits do nothing
+	/// while breaking is set.
+	/// </summary>
+	void OnCollisionEnter(Collision col){
+		if (col.gameObject.GetComponent<Rigidbody> () && !breaking) {
+			StartCoroutine (fallanim ());
+			breaking = true;
+		}
+	}
+
+	void fall () {
+		GetComponent<Rigidbody> ().isKinematic = false;
+	}
+
+	IEnumerator fallanim(){
+		Vector3 tmp = transform.localPosition;
+		// This runs about 2 s worth of fixedDeltaTime steps, one per frame. Random.Range with ints
+		// excludes the max, so j is -1 or 0 and the shake only goes toward -x, up to 0.2.
+		for (float i = 0; i < 2; i += Time.fixedDeltaTime) {
+			int j = 0;
+			j = Random.Range (-1, 1);
+			transform.localPosition = new Vector3 (tmp.x + (i * j * 0.1f), tmp.y, tmp.z);
+			yield return null;
+		}
+		// The brick returns to its start before turning non-kinematic, so it falls from there.
+		transform.localPosition = tmp;
+
+		fall ();
+		yield return null;
+	}
+
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class pausebutton : MonoBehaviour
+{
+	GameObject ui;
+
+	void Start () {
+	}
+	
+	void Update () {
+		
+	}
+
+	public void clickpause()
+	{
+		// The "UI" object is looked up on the first click and kept after that.
+		if(ui == null)
+			ui = GameObject.Find("UI");
+	}
+}

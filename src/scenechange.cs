@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class scenechange : MonoBehaviour
+{
+    public void changethisscene(string whichscene)
+    {
+        SceneManager.LoadScene(whichscene);
+    }
+}
