@@ -24,10 +24,10 @@ public class breakbrick : MonoBehaviour {
 	IEnumerator fallanim(){
 		Vector3 tmp = transform.localPosition;
 		// This runs about 2 s worth of fixedDeltaTime steps, one per frame. Random.Range with ints
-		// excludes the max, so j is -1 or 0 and the shake only goes toward -x, up to 0.2.
+		// excludes the max, so j is -1, 0 or 1 and the shake goes either way along x, up to 0.2.
 		for (float i = 0; i < 2; i += Time.fixedDeltaTime) {
 			int j = 0;
-			j = Random.Range (-1, 1);
+			j = Random.Range (-1, 2);
 			transform.localPosition = new Vector3 (tmp.x + (i * j * 0.1f), tmp.y, tmp.z);
 			yield return null;
 		}

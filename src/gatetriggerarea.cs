@@ -35,6 +35,7 @@ public class gatetriggerarea : MonoBehaviour {
 			}
 			else {
 				col.gameObject.transform.parent = transform;
+				childinside.Add(col.gameObject);
 			}
 		}
 	}

@@ -67,7 +67,7 @@ public class horizontalLvList : MonoBehaviour {
                     button.GetComponent<Image>().color = Color.green;
                     button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonDeter));
                 }
-                else if( j < maxLv)
+                else if( lvNum <= maxLv)
                 {
                     button.GetComponent<Image>().color = Color.red;
                     button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonDeter));

@@ -14,7 +14,7 @@ public class horizontalSnap : MonoBehaviour {
         int lvNum = lvList.Length;
         distance = new float[lvNum];
         // Needs at least two entries in lvList.
-        listDistance = (int)Mathf.Abs(lvList[1].GetComponent<RectTransform>().anchoredPosition.x - (lvList[0].GetComponent<RectTransform>().position.x));
+        listDistance = (int)Mathf.Abs(lvList[1].GetComponent<RectTransform>().anchoredPosition.x - (lvList[0].GetComponent<RectTransform>().anchoredPosition.x));
     }
 	
 	// Update is called once per frame

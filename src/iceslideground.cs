@@ -22,6 +22,7 @@ public class iceslideground : MonoBehaviour {
 			inzonelist.Add(col.gameObject);
 
 			getinput tmpgetinput = col.gameObject.GetComponent<getinput>();
+			tmpgetinput.oniceground = true;
 		}
 	}
 
@@ -30,6 +31,7 @@ public class iceslideground : MonoBehaviour {
 		if (col.gameObject.CompareTag("Player"))
 		{
 			inzonelist.Remove(col.gameObject);
+			col.gameObject.GetComponent<getinput>().oniceground = false;
 		}
 	}
 }

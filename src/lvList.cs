@@ -100,7 +100,7 @@ public class lvList : MonoBehaviour {
     public void lvSelect(int lv)
     {
         Debug.Log(lv);
-        // No zero padding here, so 7 loads "level7".
-        LoadScene(lvName + lv);
+        // Padded to two digits, so 7 loads "level07".
+        LoadScene(lvName + lv.ToString("00"));
     }
 }

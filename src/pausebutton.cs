@@ -16,5 +16,9 @@ public class pausebutton : MonoBehaviour
 		// The "UI" object is looked up on the first click and kept after that.
 		if(ui == null)
 			ui = GameObject.Find("UI");
+		// A click pauses the game and hides ui; the next one shows it and resumes.
+		bool pause = ui.activeSelf;
+		ui.SetActive(!pause);
+		Time.timeScale = pause ? 0 : 1;
 	}
 }

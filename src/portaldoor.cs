@@ -179,10 +179,10 @@ public class portaldoor : MonoBehaviour
             }
 
         }
-        //if there's nothing in the way, the other end becomes swaying around
+        //if there's nothing in the way, the beam ends 100 units along its way
         else
         {
-            lr.SetPosition(reflecttime,a*100);
+            lr.SetPosition(reflecttime,tmppos+a*100);
         }
     }
 

@@ -85,12 +85,14 @@ public class teaching : MonoBehaviour {
                     targetValue += 360f;
                 }                
 
+				// Passes when the yaw is anywhere from rotateRange degrees below the target up to it,
+				// wrapping under 0: with target 60 and range 150, a yaw of 270 or more also passes.
 				float min= targetValue - rotateRange;
-				if (targetValue - rotateRange < 0f) {
-                    targetValue += 360f;
+				if (min < 0f) {
+                    min += 360f;
                 }
 
-				if (( currPosition <= targetValue && currPosition >= min) || (targetValue - rotateRange > targetValue && currPosition >= min)) {							
+				if (( currPosition <= targetValue && currPosition >= targetValue - rotateRange) || (targetValue - rotateRange < 0f && currPosition >= min)) {							
 					teachEvent = "null";
 					isEvent = false;
 					swipeObj.SetActive (false);

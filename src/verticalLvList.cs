@@ -151,5 +151,6 @@ public static void LoadScene(string newScene)
     {
 
         Debug.Log(lv);
+        LoadScene(lvName + lv.ToString("00"));
     }
 }

@@ -95,4 +95,138 @@ public class LevelTests : Scene
 		Run(1);
 		Assert.True(win.activeSelf);
 	}
+
+	[Fact]
+	public void Ice()
+	{
+		Floor();
+		Add<iceslideground>(Box("ice", new Vector3(0, 0.5f, 0), new Vector3(6, 1, 6), true));
+		var chef = Character("chef", Vector3.zero);
+		var gi = chef.GetComponent<getinput>();
+		var rb = chef.GetComponent<Rigidbody>();
+		var ci = Controls(chef, Rig());
+		Run(0.1f);
+		Assert.True(gi.oniceground);
+		ci.m_Move = new Vector3(1, 0, 0.3f);
+		Run(0.1f);
+		ci.m_Move = Vector3.forward;
+		Run(0.1f);
+		// Slides on at speed, the turn ignored, z locked.
+		Assert.Equal(0.05f, rb.velocity.magnitude, 3);
+		Assert.Equal(0, chef.transform.position.z);
+		Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, rb.constraints);
+		chef.transform.position = new Vector3(10, 0, 0);
+		Run(0.1f);
+		Assert.False(gi.oniceground);
+	}
+
+	[Fact]
+	public void LaserThroughPortal()
+	{
+		var box = new GameObject("laserbox");
+		box.transform.position = new Vector3(0, 0.5f, 0);
+		Add<LineRenderer>(box);
+		Add<laserbox>(box);
+		var a = Box("A", new Vector3(0, 0.5f, 5), Vector3.one, true);
+		var b = Box("B", new Vector3(10, 0.5f, 0), Vector3.one, true);
+		b.transform.forward = Vector3.right;
+		Add<LineRenderer>(a);
+		var blr = Add<LineRenderer>(b);
+		Add<portaldoor>(a).anotherdoor = b.transform;
+		Add<portaldoor>(b).anotherdoor = a.transform;
+		Run(0.1f);
+		// Out of B along its forward, ending 100 units on.
+		Assert.Equal(9.5f, blr.GetPosition(0).x, 2);
+		Assert.Equal(109.5f, blr.GetPosition(1).x, 2);
+		var crystal = Box("crystal", new Vector3(15, 0.5f, 0), Vector3.one);
+		Add<AudioSource>(crystal);
+		var acc = Add<laseraccpeter>(crystal);
+		acc.triggertarget = new GameObject("target");
+		Add<gate>(acc.triggertarget);
+		Run(0.1f);
+		Assert.True(acc.lasercastonme);
+	}
+
+	[Fact]
+	public void Pause()
+	{
+		var ui = new GameObject("UI");
+		var pb = Add<pausebutton>(new GameObject("Pause"));
+		pb.clickpause();
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(ui.activeSelf);
+		pb.clickpause();
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(ui.activeSelf);
+	}
+
+	[Fact]
+	public void Ride()
+	{
+		var platform = Box("platform", new Vector3(0, 1, 0), new Vector3(2, 1, 2), true);
+		Add<gatetriggerarea>(platform);
+		var body = Box("crate", new Vector3(0, 1, 0), new Vector3(0.5f, 0.5f, 0.5f));
+		Add<Rigidbody>(body).isKinematic = true;
+		Run(0.1f);
+		Assert.Equal(platform.transform, body.transform.parent);
+		platform.transform.position = new Vector3(0, 2, 0);
+		Assert.Equal(2, body.transform.position.y, 3);
+		body.transform.position = new Vector3(5, 0, 0);
+		Run(0.1f);
+		Assert.Null(body.transform.parent);
+	}
+
+	[Fact]
+	public void Brick()
+	{
+		var brick = Box("brick", Vector3.zero, Vector3.one);
+		Add<Rigidbody>(brick).isKinematic = true;
+		Add<breakbrick>(brick);
+		Add<Rigidbody>(Box("crate", new Vector3(0, 1, 0), new Vector3(0.5f, 0.5f, 0.5f)));
+		float lo = 0, hi = 0;
+		for (int i = 0; i < 100; i++)
+		{
+			EngineLoop.Run(1);
+			lo = Mathf.Min(lo, brick.transform.position.x);
+			hi = Mathf.Max(hi, brick.transform.position.x);
+		}
+		Assert.True(lo < 0 && hi > 0);
+		Run(1.1f);
+		Assert.Equal(0, brick.transform.position.x);
+		Assert.True(brick.transform.position.y < -0.5f);
+	}
+
+	[Fact]
+	public void TutorialTurnLeft()
+	{
+		var t = Tutorial(new[] { "rotateY-" }, new[] { new GameObject("swipe") });
+		t.pivot.transform.eulerAngles = new Vector3(0, 90, 0);
+		Run(0.1f);
+		Assert.Single(t.teachList);
+		t.pivot.transform.eulerAngles = new Vector3(0, 55, 0);
+		Run(0.1f);
+		Assert.Empty(t.teachList);
+	}
+
+	/// <summary>A tutorial with its arrows, event image, camera and pivot, and these steps.</summary>
+	static teaching Tutorial(string[] tags, GameObject[] targets)
+	{
+		var g = new GameObject("tutorial");
+		g.SetActive(false);
+		var t = Add<teaching>(g);
+		t.point = new GameObject("point");
+		t.pointArrow = new GameObject("arrow") { transform = { parent = t.point.transform } };
+		Add<SpriteRenderer>(t.pointArrow);
+		t.uiPoint = new GameObject("uiPoint");
+		t.uiPointArrow = new GameObject("uiArrow") { transform = { parent = t.uiPoint.transform } };
+		t.eventImg = Add<UnityEngine.UI.Image>(new GameObject("eventImg"));
+		t.zoomInSpr = t.zoomOutSpr = new[] { new Sprite() };
+		var rig = Rig();
+		t.pivot = rig.gameObject;
+		t.teachCam = rig.GetComponentInChildren<Camera>();
+		t.teachList.AddRange(targets);
+		t.colTagList.AddRange(tags);
+		g.SetActive(true);
+		return t;
+	}
 }
