@@ -61,14 +61,9 @@ namespace UnityEngine
 			g.transform.root.gameObject.kept = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject g in World.Live())
-				if (g.activeInHierarchy)
-					foreach (Component c in g.components)
-						if (c is T t) return t;
-			return null;
-		}
+		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+		public static T[] FindObjectsOfType<T>() where T : Object =>
+			World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 	}
 
 	public sealed class GameObject : Object
