@@ -62,4 +62,15 @@ public abstract class Scene
 	}
 
 	protected static void Run(float seconds) => EngineLoop.Run(Mathf.CeilToInt(seconds / 0.02f));
+
+	/// <summary>play/'s scenes: loads one and runs it up to its first Update.</summary>
+	protected static void Load(string name)
+	{
+		Scenes.Register();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(name);
+		EngineLoop.Run(2);
+	}
+
+	protected static void Click(string name) =>
+		System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == name).onClick.Invoke();
 }
