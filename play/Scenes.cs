@@ -117,6 +117,8 @@ public static class Scenes {
 		height.thischaracter = magician;
 		height.headbox = Box ("Headbox", new Vector3 (0, 1, 0), new Vector3 (0.5f, 0.1f, 0.5f), false, height.transform);
 		height.headbox.AddComponent<Rigidbody> ().isKinematic = true;
+		// The box sits on the point it is moved to, the top of the head.
+		height.headbox.GetComponent<BoxCollider> ().center = new Vector3 (0, 0.05f, 0);
 
 		GameObject chef = Character ("chefgroup", "chef", 1.5f);
 		Ability_eat eat = Ability<Ability_eat> (chef);

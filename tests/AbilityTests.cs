@@ -4,7 +4,7 @@ using Xunit;
 public class AbilityTests : Scene
 {
 	static GameObject Find(string name) => GameObject.Find(name);
-	static float Height(string name) => Find(name).GetComponent<CapsuleCollider>().height;
+	static float Tall(string name) => Find(name).GetComponent<CapsuleCollider>().height;
 
 	[Fact]
 	public void Abilities()
@@ -13,11 +13,11 @@ public class AbilityTests : Scene
 		Click("magic");
 		UnityEngine.Input.PressButton("Jump");
 		Run(1);
-		Assert.Equal(2, Height("magician"));
+		Assert.Equal(2, Tall("magician"));
 		UnityEngine.Input.PressButton("Fire1");
 		Run(1);
 		// One press, one use: back to 1, not on down to 0.1.
-		Assert.Equal(1, Height("magician"));
+		Assert.Equal(1, Tall("magician"));
 	}
 
 	[Fact]
@@ -159,5 +159,109 @@ public class AbilityTests : Scene
 		Assert.True(Vector3.right == crate.transform.forward);
 		Assert.Equal(2, rb.velocity.x, 1);
 		Assert.False(rb.isKinematic);
+	}
+
+	[Fact]
+	public void Height()
+	{
+		Load("level01");
+		var ability = Find("magicianAbility");
+		var headbox = Find("Headbox");
+		ability.SendMessage("useability");
+		Run(0.2f);
+		Assert.InRange(Tall("magician"), 1.1f, 1.9f);
+		Run(0.3f);
+		Assert.Equal(2, Tall("magician"));
+		Assert.False(Find("magician").GetComponent<objectstat>().transmittable);
+		Assert.Equal(2, headbox.transform.position.y, 2);
+		ability.SendMessage("useability2");
+		Run(0.5f);
+		ability.SendMessage("useability2");
+		Run(0.5f);
+		Assert.Equal(0.1f, Tall("magician"));
+		ability.GetComponent<Ability_height>().resetstat(2);
+		Run(0.5f);
+		Assert.Equal(2, Tall("magician"));
+	}
+
+	[Fact]
+	public void HeightIgnoresPressesWhileChanging()
+	{
+		Load("level01");
+		var ability = Find("magicianAbility");
+		ability.SendMessage("useability");
+		Run(0.1f);
+		ability.SendMessage("useability2");
+		Run(0.5f);
+		Assert.Equal(2, Tall("magician"));
+	}
+
+	/// <summary>play/'s level01 with the magician 0.8 in front of the chef, who faces it.</summary>
+	static (GameObject chef, GameObject magician, GameObject eat) Dinner()
+	{
+		Load("level01");
+		var chef = Find("chef");
+		chef.transform.forward = Vector3.back;
+		var magician = Find("magician");
+		magician.transform.position = new Vector3(0, 0, 0.7f);
+		return (chef, magician, Find("chefAbility"));
+	}
+
+	[Fact]
+	public void Eat()
+	{
+		var (chef, magician, eat) = Dinner();
+		eat.SendMessage("useability");
+		Run(1.6f);
+		Assert.False(magician.activeSelf);
+		Assert.True(magician.GetComponent<objectstat>().eaten);
+		Assert.False(magician.GetComponent<getinput>().enabled);
+		eat.SendMessage("useability2");
+		var bubble = GameObject.Find("Bubble(Clone)");
+		Assert.Equal(magician.transform, bubble.transform.GetChild(0));
+		Assert.Equal(0.5f, magician.transform.localScale.x);
+		Assert.True(magician.GetComponent<Rigidbody>().isKinematic);
+		Assert.False(magician.GetComponent<objectstat>().transmittable);
+		// The bubble flies on and pops on the wizard.
+		Run(2);
+		Assert.Null(magician.transform.parent);
+		Assert.Equal(1, magician.transform.localScale.x);
+		Assert.False(magician.GetComponent<Rigidbody>().isKinematic);
+		Assert.False(magician.GetComponent<Collider>().isTrigger);
+		Assert.False(magician.GetComponent<objectstat>().eaten);
+		Assert.True(magician.GetComponent<objectstat>().transmittable);
+		Assert.True(magician.GetComponent<getinput>().enabled);
+		Assert.False(bubble.GetComponent<MeshRenderer>().enabled);
+	}
+
+	[Fact]
+	public void EatRules()
+	{
+		var (chef, magician, eat) = Dinner();
+		Find("magicianAbility").GetComponent<Ability_height>().resetstat(2);
+		Run(0.5f);
+		eat.SendMessage("useability");
+		// Busy eating: presses ignored.
+		eat.SendMessage("useability2");
+		Run(0.2f);
+		eat.SendMessage("useability");
+		Run(1.5f);
+		Assert.Equal(1, magician.GetComponent<CapsuleCollider>().height);
+		// Full: nothing more is eaten.
+		chef.transform.forward = Vector3.back;
+		var crate = Box("crate", new Vector3(0, 0.5f, 0.9f), new Vector3(0.5f, 0.5f, 0.5f));
+		Add<objectstat>(crate).eattable = true;
+		Add<Rigidbody>(crate);
+		eat.SendMessage("useability");
+		Run(1.6f);
+		Assert.True(crate.activeSelf);
+		// A blocked way keeps it inside.
+		eat.SendMessage("useability2");
+		Assert.Null(GameObject.Find("Bubble(Clone)"));
+		Assert.False(magician.activeSelf);
+		crate.transform.position = new Vector3(5, 0.25f, 5);
+		Run(0.1f);
+		eat.SendMessage("useability2");
+		Assert.NotNull(GameObject.Find("Bubble(Clone)"));
 	}
 }
