@@ -44,7 +44,7 @@ public class AbilityTests : Scene
 		Object.DestroyImmediate(Find("wizardgroup"));
 		Run(0.04f);
 		var input = Object.FindObjectOfType<characterinput>();
-		Assert.Null(Find("wizard"));
+		Assert.False(Object.FindObjectOfType<changecharacterbutton>().buttonarray[0].activeSelf);
 		Assert.Equal("magician", input.m_character.name);
 		Find("chef").GetComponent<getinput>().enabled = false;
 		Click("chef");

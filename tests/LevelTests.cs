@@ -199,7 +199,7 @@ public class LevelTests : Scene
 	[Fact]
 	public void TutorialTurnLeft()
 	{
-		var t = Tutorial(new[] { "rotateY-" }, new[] { new GameObject("swipe") });
+		var t = Teaching(new[] { "rotateY-" }, new[] { new GameObject("swipe") });
 		t.pivot.transform.eulerAngles = new Vector3(0, 90, 0);
 		Run(0.1f);
 		Assert.Single(t.teachList);
@@ -208,8 +208,49 @@ public class LevelTests : Scene
 		Assert.Empty(t.teachList);
 	}
 
+	[Fact]
+	public void Tutorial()
+	{
+		var player = Character("wizard", new Vector3(5, 0, 0));
+		var spot = new GameObject("spot");
+		var button = new GameObject("Jump");
+		Add<RectTransform>(button).sizeDelta = new Vector2(50, 50);
+		Add<CanvasRenderer>(button);
+		button.transform.position = new Vector3(100, 100, 0);
+		Add<UnityEngine.EventSystems.EventSystem>(new GameObject("events"));
+		var t = Teaching(new[] { "Player", "Jump", "zoomIn", "rotate" }, new[] { spot, button, new GameObject("eventImg"), new GameObject("swipe") });
+		Add<BoxCollider>(t.gameObject).isTrigger = true;
+		Run(0.2f);
+		Assert.Equal(1.5f, t.point.transform.position.y);
+		Assert.True(t.pointArrow.transform.position.y > 1.6f);
+		// Only its own tag or name moves a step on.
+		var crate = Box("crate", new Vector3(5, 0, 5), Vector3.one);
+		Add<Rigidbody>(crate).isKinematic = true;
+		crate.transform.position = Vector3.zero;
+		Run(0.04f);
+		Assert.Equal(4, t.teachList.Count);
+		player.transform.position = Vector3.zero;
+		Run(0.04f);
+		Assert.Equal(button.transform, t.uiPoint.transform.parent);
+		Assert.True(t.uiPoint.activeSelf);
+		UnityEngine.Input.Click(new Vector3(200, 200, 0));
+		Run(0.04f);
+		UnityEngine.Input.Click(new Vector3(110, 90, 0));
+		Run(0.04f);
+		Assert.Equal(2, t.teachList.Count);
+		Assert.True(t.eventImg.enabled);
+		t.teachCam.orthographicSize = 3.5f;
+		Run(0.04f);
+		Assert.True(t.teachList[0].activeSelf);
+		UnityEngine.Input.SetTouches(new Touch { phase = TouchPhase.Began });
+		Run(0.02f);
+		UnityEngine.Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(30, 0) });
+		Run(0.02f);
+		Assert.Empty(t.teachList);
+	}
+
 	/// <summary>A tutorial with its arrows, event image, camera and pivot, and these steps.</summary>
-	static teaching Tutorial(string[] tags, GameObject[] targets)
+	static teaching Teaching(string[] tags, GameObject[] targets)
 	{
 		var g = new GameObject("tutorial");
 		g.SetActive(false);

@@ -155,3 +155,93 @@ public class MenuTests : Scene
 		Assert.Equal(1, im.color.a);
 	}
 }
+
+public class MenuSceneTests : Scene
+{
+	[Fact]
+	public void Center()
+	{
+		var rect = new GameObject("rect");
+		rect.transform.position = new Vector3(50, 20, 0);
+		Add<ScrollRect>(rect);
+		var group = new GameObject("Lv_Group") { transform = { parent = rect.transform } };
+		Add<RectTransform>(group);
+		for (int i = 1; i <= 6; i++)
+			Add<RectTransform>(new GameObject("Lv" + i) { transform = { parent = group.transform } }).anchoredPosition = new Vector2(100 * i, 30);
+		Add<centerObject>(rect);
+		Run(0.02f);
+		Assert.True(rect.transform.position == GameObject.Find("Lv4").transform.position);
+	}
+
+	[Fact]
+	public void Volume()
+	{
+		Load("menu");
+		GameObject.Find("Music").GetComponent<Slider>().value = -20;
+		GameObject.Find("Sfx").GetComponent<Slider>().value = -5;
+		var mixer = Object.FindObjectOfType<SetAudioLevels>().mainMixer;
+		mixer.GetFloat("musicVol", out float music);
+		mixer.GetFloat("sfxVol", out float sfx);
+		Assert.Equal((-20f, -5f), (music, sfx));
+		var shown = Add<settingslider>(new GameObject("settings"));
+		shown.mainMixer = mixer;
+		shown.musicsli = Add<Slider>(new GameObject("m"));
+		shown.sfxsli = Add<Slider>(new GameObject("s"));
+		Run(0.02f);
+		Assert.Equal(-20, shown.musicsli.value);
+	}
+
+	[Fact]
+	public void VolumeWithoutParameterChangesNothing()
+	{
+		var levels = Add<SetAudioLevels>(new GameObject("levels"));
+		levels.mainMixer = new UnityEngine.Audio.AudioMixer("musicVol");
+		var slider = Add<Slider>(new GameObject("s"));
+		slider.value = -30;
+		levels.SetSfxLevel(slider.gameObject);
+		Assert.False(levels.mainMixer.GetFloat("sfxVol", out _));
+		levels.mainMixer.GetFloat("musicVol", out float music);
+		Assert.Equal(0, music);
+	}
+
+	[Fact]
+	public void Credits()
+	{
+		Load("menu");
+		var output = new System.IO.StringWriter();
+		var console = System.Console.Out;
+		System.Console.SetOut(output);
+		Click("Email");
+		Click("Facebook");
+		System.Console.SetOut(console);
+		Assert.Equal(2, output.ToString().Split("https://www.facebook.com/ExampleStudio/").Length - 1);
+	}
+
+	[Fact]
+	public void Progress()
+	{
+		Load("menu");
+		for (int i = 0; i < 4; i++) Click("Progress");
+		Assert.False(PlayerPrefs.HasKey("levelcleared"));
+		Click("Progress");
+		Assert.Equal(30, PlayerPrefs.GetInt("levelcleared"));
+		Object.FindObjectOfType<clearplayerpref>().setplayerpref(5);
+		Assert.Equal(5, PlayerPrefs.GetInt("levelcleared"));
+	}
+
+	[Fact]
+	public void SceneChangeAndLastingMenu()
+	{
+		Load("menu");
+		var menu = GameObject.Find("Menu");
+		Click("Start");
+		Run(0.04f);
+		Assert.Equal("levelselect", SceneManager.GetActiveScene().name);
+		Assert.True(menu);
+		Assert.False(menu.transform.Find("MenuPanel").gameObject.activeSelf);
+		SceneManager.LoadScene(0);
+		Run(0.04f);
+		Assert.Single(Object.FindObjectsOfType<DontDestroy>());
+		Assert.True(menu.transform.Find("MenuPanel").gameObject.activeSelf);
+	}
+}
