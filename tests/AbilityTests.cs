@@ -100,10 +100,10 @@ public class AbilityTests : Scene
 		Assert.True(gun.portalA.activeSelf);
 		Assert.Equal(wall.transform, gun.portalA.transform.parent);
 		Assert.True(new Vector3(0, 0.5f, 4) == gun.portalA.transform.position);
-		Assert.True(Vector3.back == gun.portalA.transform.forward);
+		Assert.True(-Vector3.forward == gun.portalA.transform.forward);
 		Assert.False(wall.GetComponent<Collider>().enabled);
 		// No new beam while the line fades.
-		wizard.transform.forward = Vector3.back;
+		wizard.transform.forward = -Vector3.forward;
 		gun.SendMessage("useability2");
 		Assert.False(gun.portalB.activeSelf);
 		Run(0.6f);
@@ -112,7 +112,7 @@ public class AbilityTests : Scene
 		Assert.Equal(3, gun.GetComponent<LineRenderer>().positionCount);
 		Run(0.6f);
 		Box("plain", new Vector3(-3, 0.5f, 0), Vector3.one);
-		wizard.transform.forward = Vector3.left;
+		wizard.transform.forward = -Vector3.right;
 		gun.SendMessage("useability");
 		Assert.True(gun.ps.GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal(-2.5f, gun.ps.transform.position.x);
@@ -142,7 +142,7 @@ public class AbilityTests : Scene
 		a.GetComponent<portaldoor>().anotherdoor = b.transform;
 		b.GetComponent<portaldoor>().anotherdoor = a.transform;
 		a.transform.position = new Vector3(0, 0.5f, 5);
-		a.transform.forward = Vector3.back;
+		a.transform.forward = -Vector3.forward;
 		b.transform.position = new Vector3(10, 0.5f, 0);
 		b.transform.forward = Vector3.right;
 		a.SetActive(true);
@@ -201,7 +201,7 @@ public class AbilityTests : Scene
 	{
 		Load("level01");
 		var chef = Find("chef");
-		chef.transform.forward = Vector3.back;
+		chef.transform.forward = -Vector3.forward;
 		var magician = Find("magician");
 		magician.transform.position = new Vector3(0, 0, 0.7f);
 		return (chef, magician, Find("chefAbility"));
@@ -248,7 +248,7 @@ public class AbilityTests : Scene
 		Run(1.5f);
 		Assert.Equal(1, magician.GetComponent<CapsuleCollider>().height);
 		// Full: nothing more is eaten.
-		chef.transform.forward = Vector3.back;
+		chef.transform.forward = -Vector3.forward;
 		var crate = Box("crate", new Vector3(0, 0.5f, 0.9f), new Vector3(0.5f, 0.5f, 0.5f));
 		Add<objectstat>(crate).eattable = true;
 		Add<Rigidbody>(crate);

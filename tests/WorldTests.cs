@@ -104,7 +104,7 @@ public class WorldTests : Scene
 		Add<forwardenemy>(e).movespeed = 1;
 		e.transform.forward = Vector3.right;
 		Run(1.5f);
-		Assert.True(Vector3.left == e.transform.forward);
+		Assert.True(-Vector3.right == e.transform.forward);
 		Run(0.5f);
 		Assert.True(e.transform.position.x < 1);
 	}
