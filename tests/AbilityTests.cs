@@ -96,7 +96,7 @@ public class AbilityTests : Scene
 		mirror.transform.eulerAngles = new Vector3(0, 135, 0);
 		Add<objectstat>(mirror).reflectable = true;
 		var other = Surface(new Vector3(4, 0.5f, -3));
-		gun.SendMessage("useability");
+		gun.gameObject.SendMessage("useability");
 		Assert.True(gun.portalA.activeSelf);
 		Assert.Equal(wall.transform, gun.portalA.transform.parent);
 		Assert.True(new Vector3(0, 0.5f, 4) == gun.portalA.transform.position);
@@ -104,16 +104,16 @@ public class AbilityTests : Scene
 		Assert.False(wall.GetComponent<Collider>().enabled);
 		// No new beam while the line fades.
 		wizard.transform.forward = -Vector3.forward;
-		gun.SendMessage("useability2");
+		gun.gameObject.SendMessage("useability2");
 		Assert.False(gun.portalB.activeSelf);
 		Run(0.6f);
-		gun.SendMessage("useability2");
+		gun.gameObject.SendMessage("useability2");
 		Assert.Equal(other.transform, gun.portalB.transform.parent);
 		Assert.Equal(3, gun.GetComponent<LineRenderer>().positionCount);
 		Run(0.6f);
 		Box("plain", new Vector3(-3, 0.5f, 0), Vector3.one);
 		wizard.transform.forward = -Vector3.right;
-		gun.SendMessage("useability");
+		gun.gameObject.SendMessage("useability");
 		Assert.True(gun.ps.GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal(-2.5f, gun.ps.transform.position.x);
 	}
@@ -124,10 +124,10 @@ public class AbilityTests : Scene
 		var (gun, wizard) = Wizard();
 		var first = Surface(new Vector3(0, 0.5f, 4));
 		var second = Surface(new Vector3(4, 0.5f, 0));
-		gun.SendMessage("useability");
+		gun.gameObject.SendMessage("useability");
 		Run(0.6f);
 		wizard.transform.forward = Vector3.right;
-		gun.SendMessage("useability");
+		gun.gameObject.SendMessage("useability");
 		Assert.Equal(second.transform, gun.portalA.transform.parent);
 		Assert.True(first.GetComponent<Collider>().enabled);
 		Assert.False(second.GetComponent<Collider>().enabled);

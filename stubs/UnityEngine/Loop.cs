@@ -13,7 +13,7 @@ namespace UnityEngine
 	/// <summary>The stand-in's own host members: run frames, and start a run afresh.</summary>
 	public static class EngineLoop
 	{
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 
 		public static void Run(int frames = 1)
 		{

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -176,7 +175,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
 		public bool CompareTag(string t) => owner.CompareTag(t);
-		public void SendMessage(string method) => owner.SendMessage(method);
 		internal Component Copy() => (Component)MemberwiseClone();
 	}
 

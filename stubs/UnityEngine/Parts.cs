@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -93,7 +93,6 @@ namespace UnityEngine
 		public void SetInteger(string n, int v) => values[n] = v;
 		public void SetFloat(string n, float v) => values[n] = v;
 		public void SetTrigger(string n) => values[n] = 1;
-		public int GetInteger(string n) => (int)GetFloat(n);
 		public float GetFloat(string n) => values.TryGetValue(n, out float v) ? v : 0;
 		/// <summary>A trigger set and not yet used reads true, as in Unity.</summary>
 		public bool GetBool(string n) => GetFloat(n) != 0;
