@@ -46,11 +46,10 @@ public class gate : MonoBehaviour
 	{
 		if (go)
 		{
-			Vector3 tmpdir = (goal - gatedoor.transform.position).normalized;
-			// Movement ends once the door is within 0.01 units of goal.
+			// Movement ends once the door is within 0.01 units of goal; the last step stops at goal.
 			if (Vector3.Distance(goal, gatedoor.transform.position) > 0.01f)
 			{
-				rb.MovePosition(gatedoor.transform.position + tmpdir * speed * Time.deltaTime);
+				rb.MovePosition(Vector3.MoveTowards(gatedoor.transform.position, goal, speed * Time.deltaTime));
 			}
 			else
 			{

@@ -32,6 +32,7 @@ public class iceslideground : MonoBehaviour {
 		{
 			inzonelist.Remove(col.gameObject);
 			col.gameObject.GetComponent<getinput>().oniceground = false;
+			col.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 		}
 	}
 }

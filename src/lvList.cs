@@ -56,8 +56,8 @@ public class lvList : MonoBehaviour {
             // Buttons past maxLv stay hidden by clearList.
             if (lvNum <= maxLv)
             {
-                button.GetComponentInChildren<Text>().text = lvNum.ToString();
                 button.SetActive(true);
+                button.GetComponentInChildren<Text>().text = lvNum.ToString();
                 lvNum++;
             }
         }

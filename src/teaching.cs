@@ -269,6 +269,7 @@ public class teaching : MonoBehaviour {
                     moveObject = uiPointArrow;
                     moveRange = uiMoveRange;
 
+                    uiPointArrow.SetActive(true);
                     uiPoint.SetActive(true);
                     
                     uiTeach=true;

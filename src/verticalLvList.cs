@@ -74,7 +74,7 @@ public  void verticalSnapTo (RectTransform target) {
        Canvas.ForceUpdateCanvases();
        contentPanel.anchoredPosition =
                (Vector2)scrollRect.transform.InverseTransformPoint(new Vector2(contentPanel.transform.position.x, contentPanel.transform.position.y)) -
-               (Vector2)scrollRect.transform.InverseTransformPoint(new Vector2(0, target.transform.position.y));
+               (Vector2)scrollRect.transform.InverseTransformPoint(new Vector2(scrollRect.transform.position.x, target.transform.position.y));
     }
 
 //建立關卡按鈕

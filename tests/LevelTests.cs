@@ -49,19 +49,20 @@ public class LevelTests : Scene
 		var g = Add<gate>(gateObj);
 		g.gatedoor = door;
 		g.targetpos = new[] { new GameObject("closed"), new GameObject("open") };
-		g.targetpos[1].transform.position = new Vector3(0, 3, 0);
-		g.speed = 5;
+		// 2.5 at 2 per second: the last step of each way is a part step.
+		g.targetpos[1].transform.position = new Vector3(0, 2.5f, 0);
+		g.speed = 2;
 		acc.triggertarget = gateObj;
-		Run(1);
+		Run(2);
 		Assert.Equal(3, lr.positionCount);
 		Assert.Equal(4.5f, lr.GetPosition(2).x, 2);
 		Assert.True(acc.lasercastonme);
-		Assert.Equal(3, door.transform.position.y, 1);
+		Assert.Equal(2.5f, door.transform.position.y, 3);
 		// A block in the beam: the crystal goes dark and the gate closes.
 		Box("block", new Vector3(2, 0.5f, 4.95f), Vector3.one);
-		Run(1);
+		Run(2);
 		Assert.False(acc.lasercastonme);
-		Assert.Equal(0, door.transform.position.y, 1);
+		Assert.Equal(0, door.transform.position.y, 3);
 	}
 
 	[Fact]
@@ -115,9 +116,12 @@ public class LevelTests : Scene
 		Assert.Equal(0.05f, rb.velocity.magnitude, 3);
 		Assert.Equal(0, chef.transform.position.z);
 		Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, rb.constraints);
-		chef.transform.position = new Vector3(10, 0, 0);
-		Run(0.1f);
+		// Slides off the ice, then walks along the axis that was locked.
+		chef.transform.position = new Vector3(3.2f, 0, 0);
+		Run(3);
 		Assert.False(gi.oniceground);
+		Run(0.2f);
+		Assert.True(chef.transform.position.z > 0);
 	}
 
 	[Fact]
@@ -218,7 +222,7 @@ public class LevelTests : Scene
 		Add<CanvasRenderer>(button);
 		button.transform.position = new Vector3(100, 100, 0);
 		Add<UnityEngine.EventSystems.EventSystem>(new GameObject("events"));
-		var t = Teaching(new[] { "Player", "Jump", "zoomIn", "rotate" }, new[] { spot, button, new GameObject("eventImg"), new GameObject("swipe") });
+		var t = Teaching(new[] { "Player", "Jump", "zoomIn", "rotate", "Jump" }, new[] { spot, button, new GameObject("eventImg"), new GameObject("swipe"), button });
 		Add<BoxCollider>(t.gameObject).isTrigger = true;
 		Run(0.2f);
 		Assert.Equal(1.5f, t.point.transform.position.y);
@@ -228,7 +232,7 @@ public class LevelTests : Scene
 		Add<Rigidbody>(crate).isKinematic = true;
 		crate.transform.position = Vector3.zero;
 		Run(0.04f);
-		Assert.Equal(4, t.teachList.Count);
+		Assert.Equal(5, t.teachList.Count);
 		player.transform.position = Vector3.zero;
 		Run(0.04f);
 		Assert.Equal(button.transform, t.uiPoint.transform.parent);
@@ -237,7 +241,7 @@ public class LevelTests : Scene
 		Run(0.04f);
 		UnityEngine.Input.Click(new Vector3(110, 90, 0));
 		Run(0.04f);
-		Assert.Equal(2, t.teachList.Count);
+		Assert.Equal(3, t.teachList.Count);
 		Assert.True(t.eventImg.enabled);
 		t.teachCam.orthographicSize = 3.5f;
 		Run(0.04f);
@@ -246,7 +250,9 @@ public class LevelTests : Scene
 		Run(0.02f);
 		UnityEngine.Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(30, 0) });
 		Run(0.02f);
-		Assert.Empty(t.teachList);
+		// A UI step after event steps shows its arrow again.
+		Assert.Single(t.teachList);
+		Assert.True(t.uiPointArrow.activeSelf);
 	}
 
 	/// <summary>A tutorial with its arrows, event image, camera and pivot, and these steps.</summary>

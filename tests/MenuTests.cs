@@ -100,6 +100,7 @@ public class MenuTests : Scene
 		var rect = Ui("listRect", new Vector2(300, 200));
 		Add<ScrollRect>(rect);
 		var content = Ui("content", new Vector2(300, 200), rect.transform);
+		rect.transform.position = new Vector3(400, 300, 0);
 		var list = Add<verticalLvList>(content);
 		list.lvObj = LevelButton();
 		list.maxLv = 5;
@@ -107,6 +108,8 @@ public class MenuTests : Scene
 		Run(0.1f);
 		Assert.Equal(5, content.transform.childCount);
 		Assert.Equal(200, ((RectTransform)content.transform).sizeDelta.y);
+		// The snap moves the content up and down only.
+		Assert.Equal(0, ((RectTransform)content.transform).anchoredPosition.x);
 		content.transform.GetChild(2).GetComponent<Button>().onClick.Invoke();
 		Run(0.02f);
 		Assert.Equal("level03", loaded);

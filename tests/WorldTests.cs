@@ -98,15 +98,16 @@ public class WorldTests : Scene
 	public void Enemy()
 	{
 		Floor();
-		Box("wall", new Vector3(2, 0.5f, 0), Vector3.one);
-		var e = Box("enemy", new Vector3(0, 0.2f, 0), new Vector3(0.4f, 0.4f, 0.4f));
+		Box("wall", new Vector3(-3.5f, 0.5f, 0), Vector3.one);
+		Box("wall", new Vector3(3.5f, 0.5f, 0), Vector3.one);
+		var e = Box("enemy", new Vector3(-0.5f, 0.2f, 0), new Vector3(0.4f, 0.4f, 0.4f));
 		Add<Rigidbody>(e);
-		Add<forwardenemy>(e).movespeed = 1;
-		e.transform.forward = Vector3.right;
+		Add<forwardenemy>(e).movespeed = 3;
+		e.transform.forward = -Vector3.right;
 		Run(1.5f);
-		Assert.True(-Vector3.right == e.transform.forward);
+		Assert.True(Vector3.right == e.transform.forward);
 		Run(0.5f);
-		Assert.True(e.transform.position.x < 1);
+		Assert.True(e.transform.position.x > 0);
 	}
 
 	[Fact]

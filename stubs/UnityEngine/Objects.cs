@@ -135,7 +135,7 @@ namespace UnityEngine
 			if (own != null) return own;
 			foreach (Transform ch in transform.children)
 			{
-				if (!ch.gameObject.activeSelf) continue;
+				if (!ch.gameObject.activeInHierarchy) continue;
 				T found = ch.gameObject.GetComponentInChildren<T>();
 				if (found != null) return found;
 			}

@@ -162,16 +162,26 @@ namespace UnityEngine
 		static HashSet<Collider> Solids(List<Collider> own, List<Collider> all) =>
 			new HashSet<Collider>(all.Where(o => !o.isTrigger && !own.Contains(o) && own.Any(c => !c.isTrigger && c.Overlaps(o))));
 
-		/// <summary>Moves a body by d unless that newly overlaps a solid collider; then records the contact.</summary>
+		/// <summary>
+		/// Moves a body by d along one axis; where that newly overlaps a solid collider, only as far as
+		/// contact with the nearest (or not at all, if that would overlap another), and records the contact.
+		/// </summary>
 		static bool TryMove(Rigidbody rb, Vector3 d, List<Collider> all)
 		{
 			List<Collider> own = Own(rb, all);
 			HashSet<Collider> before = Solids(own, all);
+			Vector3 start = rb.transform.position;
 			rb.transform.position += d;
 			if (own.All(c => c.isTrigger)) return true;
 			var hit = Solids(own, all).Where(o => !before.Contains(o)).ToList();
 			if (hit.Count == 0) return true;
-			rb.transform.position -= d;
+			int i = d.x != 0 ? 0 : d.y != 0 ? 1 : 2;
+			float back = 0;
+			foreach (Collider o in hit)
+				foreach (Collider c in own.Where(c => !c.isTrigger && c.Overlaps(o)))
+					back = Math.Max(back, d[i] > 0 ? c.max[i] - o.min[i] : o.max[i] - c.min[i]);
+			rb.transform.position = start + d * Math.Max(0, 1 - back / Math.Abs(d[i]));
+			if (Solids(own, all).Any(o => !before.Contains(o))) rb.transform.position = start;
 			foreach (Collider o in hit) touching.Add((rb, o));
 			return false;
 		}
