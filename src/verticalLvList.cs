@@ -125,8 +125,8 @@ public void createList()
     {
         if (indexLv <= maxLv)
         {
-            i.GetComponentInChildren<Text>().text = indexLv.ToString();
             i.SetActive(true);
+            i.GetComponentInChildren<Text>().text = indexLv.ToString();
             indexLv++;
         }
     }

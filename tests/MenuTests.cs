@@ -110,6 +110,15 @@ public class MenuTests : Scene
 		Assert.Equal(200, ((RectTransform)content.transform).sizeDelta.y);
 		// The snap moves the content up and down only.
 		Assert.Equal(0, ((RectTransform)content.transform).anchoredPosition.x);
+		// createList hides the buttons, then shows and relabels levels 1..maxLv.
+		foreach (Transform b in content.transform)
+			b.GetComponentInChildren<Text>().text = "x";
+		list.createList();
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(content.transform.GetChild(i).gameObject.activeSelf);
+			Assert.Equal((i + 1).ToString(), content.transform.GetChild(i).GetComponentInChildren<Text>().text);
+		}
 		content.transform.GetChild(2).GetComponent<Button>().onClick.Invoke();
 		Run(0.02f);
 		Assert.Equal("level03", loaded);
