@@ -53,9 +53,9 @@ public class Ability_eat : MonoBehaviour {
 					hit.transform.gameObject.GetComponent<Collider> ().isTrigger = true;
 					hit.transform.gameObject.GetComponent<Rigidbody> ().useGravity = false;
 					StartCoroutine (starteating (hit.transform.gameObject));
-					// This is an unsigned angle from 0 to 180. It is kept so the object's facing
+					// A signed angle about y, kept so the object's facing relative to the eater
 					// can be restored when it is spat out.
-					tmprot = Vector3.Angle(hit.transform.gameObject.transform.forward,thischaracter.transform.forward);
+					tmprot = Vector3.SignedAngle(hit.transform.gameObject.transform.forward,thischaracter.transform.forward,Vector3.up);
 					insidestomach = hit.transform.gameObject;
 				}
 			}

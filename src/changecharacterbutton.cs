@@ -61,10 +61,14 @@ public class changecharacterbutton : MonoBehaviour
 
     /// <summary>
     /// All buttons go back to white first, so only the clicked one stays darkened. A button not in
-    /// the array leaves none pressed.
+    /// the array leaves none pressed; a character that cannot be selected (held in a bubble) leaves
+    /// the bar as it is.
     /// </summary>
     public void buttonclick(GameObject button)
 	{
+		int clicked = System.Array.IndexOf(buttonarray, button);
+		if (clicked >= 0 && !chararray[clicked].GetComponent<getinput>().enabled)
+			return;
 		for (int i = 0; i < buttonarray.Length; i++)
 		{
 			buttonarray[i].GetComponent<Image>().color = Color.white;

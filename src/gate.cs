@@ -83,8 +83,8 @@ public class gate : MonoBehaviour
 	public void rebuild()
 	{
 		for (int y = 0; y < gatedoor.transform.childCount; y++) {
-			foreach(Transform child in gatedoor.transform.GetChild(y)) {
-				DestroyImmediate(child.gameObject);
+			while (gatedoor.transform.GetChild(y).childCount > 0) {
+				DestroyImmediate(gatedoor.transform.GetChild(y).GetChild(0).gameObject);
 			}
 			GameObject tmpbrick = Instantiate (gate3dmodel, gatedoor.transform.GetChild(y));
 			tmpbrick.transform.Find ("refcolor").GetComponent<MeshRenderer> ().material = refmat;

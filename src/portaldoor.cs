@@ -68,7 +68,7 @@ public class portaldoor : MonoBehaviour
 
         //let the second object move to the portal
         float i=Vector3.Distance(sth.transform.position,transform.position);
-        while(i>=tmpoffset+0.1f)
+        while(i>=Mathf.Abs(tmpoffset)+0.1f)
         {
             Vector3 tmpvec=new Vector3(transform.position.x,transform.position.y-tmpoffset,transform.position.z)-sth.transform.position;
             tmprb.MovePosition(sth.transform.position+tmpvec*Time.fixedDeltaTime*3f);
@@ -77,7 +77,7 @@ public class portaldoor : MonoBehaviour
         }        
 
         //move the second sth to the another portal and let it face the right side
-        float tmprot=Vector3.Angle(sth.transform.forward,transform.forward);
+        float tmprot=Vector3.SignedAngle(transform.forward,sth.transform.forward,Vector3.up);
         sth.transform.forward=anotherdoor.transform.forward;
         sth.transform.position=new Vector3(anotherdoor.transform.position.x,anotherdoor.transform.position.y-tmpoffset,anotherdoor.transform.position.z);
         sth.transform.forward=-anotherdoor.transform.forward;

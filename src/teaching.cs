@@ -306,8 +306,9 @@ public class teaching : MonoBehaviour {
 
 	//collision detection
 	void OnTriggerEnter (Collider col) {
-		// A collider ends the step only when its tag equals the current step's entry.
-		if (col.tag == colTagList [0]) {
+		// A collider ends the step only when its tag equals the current step's entry; with no step
+		// left nothing happens.
+		if (colTagList.Count > 0 && col.tag == colTagList [0]) {
 			teachList.RemoveAt(0);
 			colTagList.RemoveAt(0);
 			nextTaget();

@@ -13,6 +13,8 @@ public class triggerbutton : MonoBehaviour {
 	public AudioClip buttonclick;
 	public AudioClip buttonrelease;
 	public List<GameObject> insidethings=new List<GameObject>();
+	// The solid colliders inside, so a body leaves only with the last of its colliders.
+	List<Collider> insidecolliders=new List<Collider>();
 	void Start() {
 		auSource = GetComponent<AudioSource> ();
 	}
@@ -24,6 +26,7 @@ public class triggerbutton : MonoBehaviour {
 		// Ignores trigger colliders and anything named with "hatcollider", so only solid bodies
 		// press the plate.
 		if (body && !col.gameObject.name.Contains("hatcollider") && !col.isTrigger) {
+			insidecolliders.Add(col);
 			if(!insidethings.Contains(body.gameObject)){
 				// Only the first body to arrive presses the plate and fires triggerthing; later
 				// bodies are just counted.
@@ -43,7 +46,7 @@ auSource.PlayOneShot(buttonclick);
 		if (body == null) {
 			body = col.gameObject.GetComponentInParent <Rigidbody> ();
 		}
-		if (body && insidethings.Contains(body.gameObject)) {
+		if (body && insidecolliders.Remove(col) && !insidecolliders.Exists(c => c.GetComponentInParent<Rigidbody>() == body) && insidethings.Contains(body.gameObject)) {
 			insidethings.Remove(body.gameObject);
 			// The plate releases only when the last tracked body leaves.
 			if(insidethings.Count<1){

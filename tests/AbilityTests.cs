@@ -159,6 +159,14 @@ public class AbilityTests : Scene
 		Assert.True(Vector3.right == crate.transform.forward);
 		Assert.Equal(2, rb.velocity.x, 1);
 		Assert.False(rb.isKinematic);
+		// Its centre above the portal's and turned right: out of B, turned right of B's forward.
+		var big = Box("big", new Vector3(0, 0.6f, 3), new Vector3(1.2f, 1.2f, 1.2f));
+		big.transform.forward = Vector3.right;
+		Add<objectstat>(big).transmittable = true;
+		Add<Rigidbody>(big).velocity = new Vector3(0, 0, 2);
+		Run(3);
+		Assert.True(big.transform.position.x > 10.9f);
+		Assert.True(-Vector3.forward == big.transform.forward);
 	}
 
 	[Fact]
@@ -211,6 +219,7 @@ public class AbilityTests : Scene
 	public void Eat()
 	{
 		var (chef, magician, eat) = Dinner();
+		magician.transform.forward = -Vector3.right;
 		eat.SendMessage("useability");
 		Run(1.6f);
 		Assert.False(magician.activeSelf);
@@ -220,6 +229,7 @@ public class AbilityTests : Scene
 		var bubble = GameObject.Find("Bubble(Clone)");
 		Assert.Equal(magician.transform, bubble.transform.GetChild(0));
 		Assert.Equal(0.5f, magician.transform.localScale.x);
+		Assert.True(-Vector3.right == magician.transform.forward);
 		Assert.True(magician.GetComponent<Rigidbody>().isKinematic);
 		Assert.False(magician.GetComponent<objectstat>().transmittable);
 		// The bubble flies on and pops on the wizard.

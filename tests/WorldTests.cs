@@ -57,9 +57,13 @@ public class WorldTests : Scene
 		Run(0.1f);
 		Assert.Equal(0, target.on);
 		var body = Crate(new Vector3(-0.5f, 0, 0));
-		Box("part", new Vector3(-0.5f, 0, 0.5f), new Vector3(0.2f, 0.2f, 0.2f), parent: body.transform);
+		var part = Box("part", new Vector3(-0.5f, 0, 0.5f), new Vector3(0.2f, 0.2f, 0.2f), parent: body.transform);
 		Run(0.1f);
 		Assert.Single(plate.insidethings);
+		// One of its colliders leaves: the body still rests on the plate.
+		part.transform.position = new Vector3(9, 0, 9);
+		Run(0.1f);
+		Assert.Equal((1, 0), (target.on, target.off));
 	}
 
 	[Fact]

@@ -41,6 +41,7 @@ namespace UnityEngine
 			float m = a.magnitude * b.magnitude;
 			return m < 1e-15f ? 0 : (float)(Math.Acos(Mathf.Clamp(Dot(a, b) / m, -1, 1)) * Mathf.Rad2Deg);
 		}
+		public static float SignedAngle(Vector3 a, Vector3 b, Vector3 axis) => Dot(axis, Cross(a, b)) < 0 ? -Angle(a, b) : Angle(a, b);
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float step)
 		{
 			Vector3 d = b - a;
