@@ -55,7 +55,7 @@ public class Ability_eat : MonoBehaviour {
 					StartCoroutine (starteating (hit.transform.gameObject));
 					// A signed angle about y, kept so the object's facing relative to the eater
 					// can be restored when it is spat out.
-					tmprot = Vector3.SignedAngle(hit.transform.gameObject.transform.forward,thischaracter.transform.forward,Vector3.up);
+					tmprot = Vector3.SignedAngle(hit.transform.forward,thischaracter.transform.forward,Vector3.up);
 					insidestomach = hit.transform.gameObject;
 				}
 			}

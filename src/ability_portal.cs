@@ -58,18 +58,16 @@ public class ability_portal : MonoBehaviour {
 		}
 	}
 
-	void castlaser(Vector3 tmppos, Vector3 tmpdir, int tmpnum){
+	void castlaser(Vector3 tmppos, Vector3 fwd, int tmpnum){
 
 		// Index 0 is the start point set by the caller. tmpnum is the point this call writes.
 		lr.positionCount = tmpnum+1;
 
 		RaycastHit hit;
-		Vector3 fwd = tmpdir;
 		// Each ray reaches 100 units, and the bounces stop at 50. A miss, or going past the cap,
 		// just draws the beam 50 units on.
 		if (Physics.Raycast (tmppos, fwd, out hit, 100, mask) && tmpnum<50) {
-			GameObject surfaceobject;
-			surfaceobject = hit.collider.transform.gameObject;
+			GameObject surfaceobject = hit.collider.gameObject;
 			lr.SetPosition (tmpnum, hit.point);
 			if (surfaceobject.GetComponent<objectstat> ()) {
 				if (surfaceobject.GetComponent<objectstat> ().portable) {
@@ -100,8 +98,7 @@ public class ability_portal : MonoBehaviour {
 	}
 
 	void createportal(RaycastHit hit, Vector3 fwd){
-		Transform tmptransform = hit.collider.transform;
-		GameObject tmpst = tmptransform.gameObject;
+		GameObject tmpst = hit.collider.gameObject;
 		// The surface's collider stays off while it holds a portal. It comes back on when that
 		// portal moves to another surface.
 		tmpst.GetComponent<Collider> ().enabled = false;
@@ -126,7 +123,7 @@ public class ability_portal : MonoBehaviour {
 			portalB.transform.forward = -fwd;
 			portalB.transform.position = tmpst.transform.position;
 			portalB.transform.parent = tmpst.transform;
-			occupyobjectB = tmptransform.gameObject;
+			occupyobjectB = tmpst;
 		}
 	}
 

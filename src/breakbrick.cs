@@ -26,8 +26,7 @@ public class breakbrick : MonoBehaviour {
 		// This runs about 2 s worth of fixedDeltaTime steps, one per frame. Random.Range with ints
 		// excludes the max, so j is -1, 0 or 1 and the shake goes either way along x, up to 0.2.
 		for (float i = 0; i < 2; i += Time.fixedDeltaTime) {
-			int j = 0;
-			j = Random.Range (-1, 2);
+			int j = Random.Range (-1, 2);
 			transform.localPosition = new Vector3 (tmp.x + (i * j * 0.1f), tmp.y, tmp.z);
 			yield return null;
 		}

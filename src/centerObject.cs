@@ -21,8 +21,8 @@ public class centerObject : MonoBehaviour {
 
     void Start()
     {
-        scrollRect = this.gameObject.GetComponent<ScrollRect>() as ScrollRect;
-        contentPanel = GameObject.Find("Lv_Group").GetComponent<RectTransform>() as RectTransform;
+        scrollRect = this.gameObject.GetComponent<ScrollRect>();
+        contentPanel = GameObject.Find("Lv_Group").GetComponent<RectTransform>();
         SnapTo(GameObject.Find("Lv4").GetComponent<RectTransform>());
         
     }

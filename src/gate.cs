@@ -30,7 +30,7 @@ public class gate : MonoBehaviour
 			tmplist.Add(targetpos[i].transform.position);
 		}
 
-		rb = gatedoor.gameObject.GetComponent<Rigidbody>();
+		rb = gatedoor.GetComponent<Rigidbody>();
 		goal = targetpos[nextnumber].transform.position;
 
 		// Child colliders take the door's physic material so every part of the door behaves alike.

@@ -14,9 +14,7 @@ public class goal : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		GameObject[] tmparray = GameObject.FindGameObjectsWithTag("Player");
-
-		playerinscene = tmparray.Length;
+		playerinscene = GameObject.FindGameObjectsWithTag("Player").Length;
 	}
 
     void OnTriggerEnter(Collider col)

@@ -11,8 +11,7 @@ public class horizontalSnap : MonoBehaviour {
     private int minListNum;
     // Use this for initialization
     void Start () {
-        int lvNum = lvList.Length;
-        distance = new float[lvNum];
+        distance = new float[lvList.Length];
         // Needs at least two entries in lvList.
         listDistance = (int)Mathf.Abs(lvList[1].GetComponent<RectTransform>().anchoredPosition.x - (lvList[0].GetComponent<RectTransform>().anchoredPosition.x));
     }

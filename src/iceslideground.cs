@@ -20,9 +20,7 @@ public class iceslideground : MonoBehaviour {
 		if(col.gameObject.CompareTag("Player"))
 		{
 			inzonelist.Add(col.gameObject);
-
-			getinput tmpgetinput = col.gameObject.GetComponent<getinput>();
-			tmpgetinput.oniceground = true;
+			col.gameObject.GetComponent<getinput>().oniceground = true;
 		}
 	}
 

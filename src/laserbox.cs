@@ -32,7 +32,6 @@ public class laserbox : MonoBehaviour
 				if(tmpcrystal != null)
 				{
 					tmpcrystal.GetComponent<laseraccpeter>().lasercastonme = false;
-					tmpcrystal = null;
 				}
 			}
 			laserindoor = null;
@@ -46,14 +45,13 @@ public class laserbox : MonoBehaviour
 
 	}
 
-	void lasercast(Vector3 tmppos, Vector3 tmpdir, int tmpnum)
+	void lasercast(Vector3 tmppos, Vector3 emitvector, int tmpnum)
 	{
 		// reflecttime counts segments, and the line has one more point for the origin. Two mirror
 		// bounces give reflecttime 3 and 4 points.
 		lr.positionCount = reflecttime + 1;
 
-		Vector3 emitvector = tmpdir;
-		RaycastHit tmphit = new RaycastHit();
+		RaycastHit tmphit;
 		// Each ray reaches 100 units and recursion stops at 50 segments. A miss is drawn 50 units
 		// along the direction.
 		if (Physics.Raycast(tmppos, emitvector, out tmphit, 100, mask) && tmpnum < 50)
@@ -91,7 +89,7 @@ public class laserbox : MonoBehaviour
 		}
 		else
 		{
-			lr.SetPosition(reflecttime, tmppos + tmpdir * 50);
+			lr.SetPosition(reflecttime, tmppos + emitvector * 50);
 		}
 	}
 }

@@ -150,13 +150,9 @@ public class portaldoor : MonoBehaviour
         //it's the number of lines that exist
         lr.positionCount=reflecttime+1;
         
-        //a: the direction of shooting
-
-        Vector3 a=tmpdir;
-
         //if the raycast hit something
         RaycastHit tmphit;
-        if(Physics.Raycast(tmppos,a,out tmphit,100f,mask)&&tmpnum<200)
+        if(Physics.Raycast(tmppos,tmpdir,out tmphit,100f,mask)&&tmpnum<200)
         {
             //put the position into the line at the reflect time index
             lr.SetPosition(reflecttime,tmphit.point);
@@ -168,7 +164,7 @@ public class portaldoor : MonoBehaviour
                 {
                     reflecttime++;
                     //recast the laser again with a new direction
-                    lasercast(tmphit.point,Vector3.Reflect(a,tmpgo.transform.right),reflecttime);
+                    lasercast(tmphit.point,Vector3.Reflect(tmpdir,tmpgo.transform.right),reflecttime);
                 }
             }
             else if(tmphit.collider.gameObject.GetComponent<laseraccpeter>())
@@ -182,7 +178,7 @@ public class portaldoor : MonoBehaviour
         //if there's nothing in the way, the beam ends 100 units along its way
         else
         {
-            lr.SetPosition(reflecttime,tmppos+a*100);
+            lr.SetPosition(reflecttime,tmppos+tmpdir*100);
         }
     }
 

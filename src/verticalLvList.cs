@@ -52,7 +52,7 @@ listRect=listRectTf.rect;
 spacingX = listRect.width/col;
 
 //計算行數
-row = Mathf.CeilToInt((float)maxLv/(float)col);
+row = Mathf.CeilToInt((float)maxLv/col);
 
 //行間距
 spacingY = lvObj.GetComponent<RectTransform>().rect.height;
@@ -98,7 +98,7 @@ private void initList(){
                 int lvNum = a;
                 float posX = i * spacingX-spacingX/2;
                 Vector2 pos = new Vector2(posX, posY);
-                GameObject lv = Instantiate(lvObj, gameObject.transform) as GameObject;
+                GameObject lv = Instantiate(lvObj, gameObject.transform);
                 lv.transform.localPosition = pos;
                 lv.GetComponent<Button>().onClick.AddListener(() => lvSelect(lvNum));
                 lv.GetComponentInChildren<Text>().text = lvNum.ToString();

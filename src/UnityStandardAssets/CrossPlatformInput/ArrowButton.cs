@@ -27,8 +27,6 @@ namespace UnityStandardAssets.CrossPlatformInput
 		// Use this for initialization
 		void Start () {
 			auSoure = GetComponent<AudioSource> ();
-			Rigidbody rb = inputObj.m_character.GetComponent<Rigidbody> ();
-
 		}
 
 		void Update(){
