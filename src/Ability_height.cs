@@ -31,8 +31,8 @@ public class Ability_height : MonoBehaviour {
 			headbox.SetActive (true);
 			// Aiming at a point 5 up returns the top of the capsule's bounds, so the headbox rides
 			// on the head. It is hidden while the character is eaten.
-			Vector3 tmp = cc.ClosestPointOnBounds (thischaracter.transform.position + new Vector3 (0, 5, 0));
-			headbox.GetComponent<Rigidbody> ().MovePosition (tmp);
+			Vector3 headtop = cc.ClosestPointOnBounds (thischaracter.transform.position + new Vector3 (0, 5, 0));
+			headbox.GetComponent<Rigidbody> ().MovePosition (headtop);
 		} else {
 			headbox.SetActive (false);
 		}
@@ -81,9 +81,9 @@ public class Ability_height : MonoBehaviour {
 		// The change is spread over 18 physics steps; for 1 to 2, each step adds 1/18. The centre
 		// at half height keeps the feet at the pivot. Capping the radius at half the height keeps
 		// the capsule valid, so 0.1 tall gives a radius of 0.05.
-		float tmp = h - cc.height;
+		float heightdiff = h - cc.height;
 		for(int i = 1; i <= 18; i++){
-			cc.height += tmp / 18;
+			cc.height += heightdiff / 18;
 			cc.center = new Vector3 (0, cc.height / 2, 0);
 			cc.radius = Mathf.Min (cc.height/2,0.25f);
 			yield return new WaitForFixedUpdate ();

@@ -98,10 +98,10 @@ public class ability_portal : MonoBehaviour {
 	}
 
 	void createportal(RaycastHit hit, Vector3 fwd){
-		GameObject tmpst = hit.collider.gameObject;
+		GameObject surface = hit.collider.gameObject;
 		// The surface's collider stays off while it holds a portal. It comes back on when that
 		// portal moves to another surface.
-		tmpst.GetComponent<Collider> ().enabled = false;
+		surface.GetComponent<Collider> ().enabled = false;
 		if (whichportal) {
 			portalA.SetActive (true);
 			StartCoroutine (createportalanim (portalA));
@@ -111,9 +111,9 @@ public class ability_portal : MonoBehaviour {
 			// The portal faces back along the beam. It sits at the surface's centre rather than
 			// the hit point and moves with the surface.
 			portalA.transform.forward = -fwd;
-			portalA.transform.position = tmpst.transform.position;
-			portalA.transform.parent = tmpst.transform;
-			occupyobjectA = tmpst;
+			portalA.transform.position = surface.transform.position;
+			portalA.transform.parent = surface.transform;
+			occupyobjectA = surface;
 		} else {
 			portalB.SetActive (true);
 			StartCoroutine (createportalanim (portalB));
@@ -121,9 +121,9 @@ public class ability_portal : MonoBehaviour {
 				occupyobjectB.GetComponent<Collider> ().enabled = true;
 			}
 			portalB.transform.forward = -fwd;
-			portalB.transform.position = tmpst.transform.position;
-			portalB.transform.parent = tmpst.transform;
-			occupyobjectB = tmpst;
+			portalB.transform.position = surface.transform.position;
+			portalB.transform.parent = surface.transform;
+			occupyobjectB = surface;
 		}
 	}
 

@@ -17,7 +17,7 @@ public class gate : MonoBehaviour
 	Vector3 goal;
 	bool go;
 	Rigidbody rb;
-	List<Vector3> tmplist = new List<Vector3>();
+	List<Vector3> targetposlist = new List<Vector3>();
 
     /// <summary>
     /// Target positions are copied once, so moving the marker objects later does not change where
@@ -27,7 +27,7 @@ public class gate : MonoBehaviour
 	{
 		for(int i = 0; i < targetpos.Length; i++)
 		{
-			tmplist.Add(targetpos[i].transform.position);
+			targetposlist.Add(targetpos[i].transform.position);
 		}
 
 		rb = gatedoor.GetComponent<Rigidbody>();
@@ -63,7 +63,7 @@ public class gate : MonoBehaviour
 		nextnumber++;
 		nextnumber %= targetpos.Length;
 
-		goal = tmplist[1];
+		goal = targetposlist[1];
 		go = true;
 	}
 
@@ -72,7 +72,7 @@ public class gate : MonoBehaviour
 		nextnumber++;
 		nextnumber %= targetpos.Length;
 
-		goal = tmplist[0];
+		goal = targetposlist[0];
 		go = true;
 	}
 

@@ -57,7 +57,7 @@ public class horizontalLvList : MonoBehaviour {
             {
                 // The lambdas need a per-iteration copy: capturing lvNum would give every button
                 // its final, incremented value.
-                int buttonDeter = lvNum;
+                int buttonLv = lvNum;
                 GameObject button = Instantiate(lvObj, singleList.transform);
                 button.GetComponentInChildren<Text>().text = lvNum.ToString();
                 LvList.Add(button);
@@ -65,12 +65,12 @@ public class horizontalLvList : MonoBehaviour {
                 if (PlayerPrefs.HasKey("level" + lvNum.ToString("00")))
                 {
                     button.GetComponent<Image>().color = Color.green;
-                    button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonDeter));
+                    button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonLv));
                 }
                 else if( lvNum <= maxLv)
                 {
                     button.GetComponent<Image>().color = Color.red;
-                    button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonDeter));
+                    button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonLv));
                 }
                 else
                 {
@@ -79,7 +79,7 @@ public class horizontalLvList : MonoBehaviour {
                 lvNum++;
                 // Leaves only the inner loop, so the last page may be partly filled but still gets
                 // its page marker.
-                if (buttonDeter >= totallv)
+                if (buttonLv >= totallv)
                 {
                     break;
                 }

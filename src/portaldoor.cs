@@ -67,13 +67,13 @@ public class portaldoor : MonoBehaviour
         float tmpoffset=transform.position.y-sth.transform.position.y;
 
         //let the second object move to the portal
-        float i=Vector3.Distance(sth.transform.position,transform.position);
-        while(i>=Mathf.Abs(tmpoffset)+0.1f)
+        float dist=Vector3.Distance(sth.transform.position,transform.position);
+        while(dist>=Mathf.Abs(tmpoffset)+0.1f)
         {
             Vector3 tmpvec=new Vector3(transform.position.x,transform.position.y-tmpoffset,transform.position.z)-sth.transform.position;
             tmprb.MovePosition(sth.transform.position+tmpvec*Time.fixedDeltaTime*3f);
             yield return new WaitForFixedUpdate();
-            i=Vector3.Distance(sth.transform.position,transform.position);
+            dist=Vector3.Distance(sth.transform.position,transform.position);
         }        
 
         //move the second sth to the another portal and let it face the right side
@@ -87,14 +87,14 @@ public class portaldoor : MonoBehaviour
         Vector3 tmpdest=anotherdoor.transform.position+anotherdoor.transform.forward*1f-new Vector3(0,tmpoffset,0);
 
         //thow itself out
-        i=Vector3.Distance(sth.transform.position,tmpdest);
-        while(i>=0.1f)
+        dist=Vector3.Distance(sth.transform.position,tmpdest);
+        while(dist>=0.1f)
         {
             tmpdest=anotherdoor.transform.position+anotherdoor.transform.forward*1f-new Vector3(0,tmpoffset,0);
             Vector3 tmpvec=tmpdest-sth.transform.position;
             tmprb.MovePosition(sth.transform.position+tmpvec*Time.fixedDeltaTime*3f);
             yield return new WaitForFixedUpdate();
-            i=Vector3.Distance(sth.transform.position,tmpdest);
+            dist=Vector3.Distance(sth.transform.position,tmpdest);
         }
 
         //set the controller back

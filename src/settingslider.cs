@@ -9,14 +9,14 @@ public class settingslider : MonoBehaviour
     public AudioMixer mainMixer;
     void Start()
     {
-        float tmp=0;
-        if(mainMixer.GetFloat("musicVol",out tmp))
+        float vol=0;
+        if(mainMixer.GetFloat("musicVol",out vol))
         {
-            musicsli.value=tmp;
+            musicsli.value=vol;
         }
-        if(mainMixer.GetFloat("sfxVol",out tmp))
+        if(mainMixer.GetFloat("sfxVol",out vol))
         {
-            sfxsli.value=tmp;
+            sfxsli.value=vol;
         }
     }
 }

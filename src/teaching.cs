@@ -50,7 +50,7 @@ public class teaching : MonoBehaviour {
 
     void Awake () {
         // Shows the first step before any frame runs.
-        nextTaget ();
+        nextTarget ();
     }
 
     void Update () {
@@ -75,7 +75,7 @@ public class teaching : MonoBehaviour {
                     eventImg.enabled = false;
                     teachList.RemoveAt(0);
                     colTagList.RemoveAt(0);
-                    nextTaget();
+                    nextTarget();
             }
 
             if (teachEvent == "rotateY-") {
@@ -98,7 +98,7 @@ public class teaching : MonoBehaviour {
 					swipeObj.SetActive (false);
 					teachList.RemoveAt(0);
 					colTagList.RemoveAt(0);
-					nextTaget();
+					nextTarget();
 				}
             } else if (teachEvent == "rotateY+") {
 				float currPosition = pivot.transform.localEulerAngles.y;
@@ -112,7 +112,7 @@ public class teaching : MonoBehaviour {
 					swipeObj.SetActive (false);
 					teachList.RemoveAt(0);
 					colTagList.RemoveAt(0);
-					nextTaget();
+					nextTarget();
 			}
             } else if (teachEvent == "rotate") {
                 if (Input.touchCount > 0) {
@@ -137,7 +137,7 @@ public class teaching : MonoBehaviour {
                             swipeObj.SetActive (false);
                             teachList.RemoveAt(0);
                             colTagList.RemoveAt(0);
-                            nextTaget();
+                            nextTarget();
                         }                       
 
                         break;
@@ -189,14 +189,14 @@ public class teaching : MonoBehaviour {
                     teachList.RemoveAt(0);
                     colTagList.RemoveAt(0);
                 uiTeach = false;   
-                    nextTaget();
+                    nextTarget();
                 break;
             }
         }
     }
 
     //NEXT TASK
-    void nextTaget(){
+    void nextTarget(){
         // When either queue is empty there are no more steps and the tutorial stays idle.
         if(colTagList.Count>0 && teachList.Count>0){
             //eventImg enable
@@ -311,7 +311,7 @@ public class teaching : MonoBehaviour {
 		if (colTagList.Count > 0 && col.tag == colTagList [0]) {
 			teachList.RemoveAt(0);
 			colTagList.RemoveAt(0);
-			nextTaget();
+			nextTarget();
 		}		
 	}
 

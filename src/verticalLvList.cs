@@ -82,7 +82,7 @@ private void initList(){
     
         //參考scrollView寫的
         listRectTf.sizeDelta = new Vector2(listRect.width,row*spacingY*2);
-        int a=1;
+        int nextLv=1;
         for (int j = 0; j < row; j++)
         {
             // Rows sit two button heights apart, matching the content height set above; height 50
@@ -94,8 +94,8 @@ private void initList(){
             for (int i = col; i > 0; i--)
             {
                 // Copy the counter so each listener keeps its own level number instead of the
-                // final value of a.
-                int lvNum = a;
+                // final value of nextLv.
+                int lvNum = nextLv;
                 float posX = i * spacingX-spacingX/2;
                 Vector2 pos = new Vector2(posX, posY);
                 GameObject lv = Instantiate(lvObj, gameObject.transform);
@@ -109,7 +109,7 @@ private void initList(){
                 {
                     break;
                 }
-                a++;
+                nextLv++;
             }
         }
 }

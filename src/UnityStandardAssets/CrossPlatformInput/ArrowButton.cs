@@ -20,18 +20,18 @@ namespace UnityStandardAssets.CrossPlatformInput
 		int hor;
 		int ver;
 
-		AudioSource auSoure;
+		AudioSource auSource;
 
-		bool moveing;
+		bool moving;
 		public float stepDelay = 0.5f;
 		// Use this for initialization
 		void Start () {
-			auSoure = GetComponent<AudioSource> ();
+			auSource = GetComponent<AudioSource> ();
 		}
 
 		void Update(){
 			//check if theres something for the player to push ahead, if so, stop play sounds.
-			if (moveing) {
+			if (moving) {
 				// Raycast normalizes the direction, so this checks 1 unit ahead. Anything there
 				// stops the footstep sounds but not the movement.
 				Ray beam = new Ray (inputObj.m_character.transform.position + new Vector3 (0, 0.5f, 0), forward / 2);
@@ -57,12 +57,12 @@ namespace UnityStandardAssets.CrossPlatformInput
 				forward = Vector3.zero;
 			}
 			inputObj.m_Move = forward;
-			moveing = true;
+			moving = true;
 			StartCoroutine(footsteps());
 		}
 
 		public void stopFootsteps(){
-			moveing = false;
+			moving = false;
 			// This stops every coroutine on this component, including any footstep loops started
 			// by repeated input.
 			StopAllCoroutines ();
@@ -87,13 +87,13 @@ namespace UnityStandardAssets.CrossPlatformInput
 		}
 
 		public IEnumerator footsteps(){
-			while (moveing) {
+			while (moving) {
 				// A step sounds only when ground is within 1 unit below chest height, once every
 				// stepDelay seconds.
 				Ray ray = new Ray (inputObj.m_character.transform.position + new Vector3 (0, 0.5f, 0), Vector3.down / 2);
 				RaycastHit hit;
 				if (Physics.Raycast (ray, out hit, 1)) {
-					auSoure.Play ();
+					auSource.Play ();
 				}
 				yield return new WaitForSeconds (stepDelay);
 			}
