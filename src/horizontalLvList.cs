@@ -62,7 +62,7 @@ public class horizontalLvList : MonoBehaviour {
                 button.GetComponentInChildren<Text>().text = lvNum.ToString();
                 LvList.Add(button);
                 // A saved key such as "level07" marks the level cleared: green and clickable.
-                if (PlayerPrefs.HasKey("level" + lvNum.ToString("00")))
+                if (PlayerPrefs.HasKey(lvName + lvNum.ToString("00")))
                 {
                     button.GetComponent<Image>().color = Color.green;
                     button.GetComponent<Button>().onClick.AddListener(() => lvSelect(buttonLv));
